@@ -55,7 +55,7 @@ public class ColorPicker : MonoBehaviour {
 
 		//Each line adds a new color scheme
         colorSchemes = new List<Color[]>();
-		AddColorScheme("FF5656", "#E1FFFE", "050505", "3498DB");
+		AddColorScheme("FF5656", "E1FFFE", "050505", "3498DB");
         AddColorScheme("00ADB5FF", "FFFFFFFF", "FF2E63FF", "393E46FF");
         AddColorScheme("A9EEE6", "FEFAEC", "F9A1BC", "625772");
         AddColorScheme("10DDC2", "FCBAD3", "AA96DA", "FECEA8");
@@ -159,8 +159,7 @@ public class ColorPicker : MonoBehaviour {
 
     
 	/// <summary>
-	/// Each argument is hex without a leading #; the # is added here, so "#E1FFFE" becomes
-	/// "##E1FFFE".
+	/// Each argument is hex without a leading #; the # is added here.
 	/// </summary>
 	public void AddColorScheme(string c1, string c2, string c3, string c4) {
         Color[] colorArray = new Color[4];

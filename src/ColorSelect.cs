@@ -47,17 +47,16 @@ public class ColorSelect : MonoBehaviour {
 
     void Update() {
 
-        //Grows in
-        transform.localScale = new Vector2(Mathf.Lerp(transform.localScale.x, targetSize.x, smoothness * Time.deltaTime), 
-                                            Mathf.Lerp(transform.localScale.y, targetSize.y, smoothness * Time.deltaTime));
+        //Grows in; paused while pulsing, or its pull would hold the pulse short of double size
+        if(!pulsing)
+            transform.localScale = new Vector2(Mathf.Lerp(transform.localScale.x, targetSize.x, smoothness * Time.deltaTime), 
+                                                Mathf.Lerp(transform.localScale.y, targetSize.y, smoothness * Time.deltaTime));
 
         //Remove price when you own.
         if(unlockedThemes[colorIndex] == true && GetComponentInChildren<Text>().text != string.Empty) {
             GetComponentInChildren<Text>().text = string.Empty;
         }
 
-        // Runs after the grow-in lerp, so while pulsing both pulls act in one frame and the pulse
-        // target takes over.
         Pulse();
     }
 

@@ -116,6 +116,7 @@ public class Player : MonoBehaviour {
 	public void Spawn (){
 		GameObject spawn = Instantiate (spawner) as GameObject;
 		spawn.transform.position = transform.position;
+		gameObject.SetActive (true);
 	}
 
 	void OnCollisionEnter2D (Collision2D collision) {

@@ -22,7 +22,7 @@ public class RewardTimer : MonoBehaviour {
 			double timeRemaining = gameState.defaultRewardTime - (DateTime.Now.Subtract (new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds - gameState.lastReward);
 
 			//set text
-			text.text = "" + Mathf.Floor ((float)timeRemaining / 60) + " : " + ((int)Mathf.Round ((float)timeRemaining % 60)).ToString ("D2");
+			text.text = "" + Mathf.Floor ((float)timeRemaining / 60) + " : " + ((int)Mathf.Floor ((float)timeRemaining % 60)).ToString ("D2");
 
 		} else {
 			text.text = "FREE";
