@@ -8,7 +8,7 @@ public static class Scene {
 	static readonly AudioClip blankClip = new AudioClip { name = "blank" };
 
 	public static void Build () {
-		Background ();
+		Sprite ("Background", null, "Background", 0, 0, 20, 40, false);
 		Resources.Add ("play_button", new Sprite { name = "play_button" });
 		Resources.Add ("pause_button", new Sprite { name = "pause_button" });
 		Resources.Add ("UnlockSound", new AudioClip { name = "UnlockSound" });
@@ -20,8 +20,8 @@ public static class Scene {
 		gameState.gameOverSound = gameState.newGameSound = gameState.clickSound = gameState.pauseSound = blankClip;
 		gameState.playSound = gameState.backToHomeSound = gameState.unlockSound = blankClip;
 
-		Character ("Player", null);
-		for (int i = 0; i < 20; i++) Resources.Add ("Characters/Character" + i, Character ("Character" + i, null));
+		Character ("Player");
+		for (int i = 0; i < 20; i++) Resources.Add ("Characters/Character" + i, Character ("Character" + i));
 
 		GameObject camera = Obj ("MainCamera", null, typeof (Camera), typeof (MainCamera)).At (0, 5);
 		camera.tag = "MainCamera";
@@ -62,13 +62,9 @@ public static class Scene {
 		}
 	}
 
-	static void Background () {
-		Sprite ("Background", null, "Background", 0, 0, 20, 40, false);
-	}
-
 	// Built like the scene's Player: children 0 and 1 are the direction markers.
-	static GameObject Character (string name, GameObject parent) {
-		GameObject player = Sprite (name, parent, "Player", 0, 0, 1, 1);
+	static GameObject Character (string name) {
+		GameObject player = Sprite (name, null, "Player", 0, 0, 1, 1);
 		player.AddComponent<Rigidbody2D> ();
 		player.AddComponent<Player> ();
 		Sprite ("MarkerLeft", player, "Untagged", -0.5f, 0, 0.2f, 0.2f, false);

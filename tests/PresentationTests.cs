@@ -61,7 +61,7 @@ public class PresentationTests : GameTest {
 		float peak = 0;
 		for (int i = 0; i < 60; i++) {
 			Run ("frames 1");
-			peak = Mathf.Clamp (theme.localScale.x, peak, 10);
+			peak = System.Math.Max (peak, theme.localScale.x);
 		}
 		Assert.Equal (4f, peak, 2);
 		Assert.Equal (2f, theme.localScale.x, 1);
