@@ -77,9 +77,8 @@ public class GameOverScreen : MonoBehaviour {
             foreach(Text t in texts) {
                 if(t != null) {
                     t.color =  new Color(targetColor[i].r, targetColor[i].g, targetColor[i].b, Mathf.Lerp(t.color.a, targetColor[i].a, textSmoothness * Time.deltaTime));
-                    // Alpha stays within 0..1, so this snap to the saved colour is never reached
-                    // by the lerp.
-                    if(t.color.a > 100f) {
+                    // Within 0.01 of the saved alpha the text snaps to the saved colour.
+                    if(t.color.a > targetColor[i].a - 0.01f) {
                         t.color = targetColor[i];
                     }
                 }

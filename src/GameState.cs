@@ -234,7 +234,7 @@ public class GameState : MonoBehaviour
 		// The first gift wait defaults to 300 s when nothing is saved.
 		defaultRewardTime = PlayerPrefs.GetFloat ("defaultRewardTime", 300);
 		rewardCounter = PlayerPrefs.GetInt ("rewardCounter", 0);
-		lastReward = PlayerPrefs.GetFloat ("lastReward", 0);
+		lastReward = double.Parse (PlayerPrefs.GetString ("lastReward", "0"), System.Globalization.CultureInfo.InvariantCulture);
 		
 		//add banner ads and interstitial ads
 		defaultAdTime = 90f;
@@ -446,9 +446,7 @@ public class GameState : MonoBehaviour
 		HideUI ();
 		player.gameObject.SetActive (true);
 		player.transform.position = startPosition;
-		// All four components set to 0 form a zero quaternion, which Unity treats as no rotation
-		// here, leaving the player upright.
-		player.transform.rotation = new Quaternion (0, 0, 0, 0);
+		player.transform.rotation = Quaternion.Euler (0, 0, 0);
 		//use kinematic for the cylinder tutorial
 		player.inputLocked = true;
 		player.rb.isKinematic = true;
@@ -667,7 +665,7 @@ public class GameState : MonoBehaviour
 		rewardReady = false;
 		//calculate current time in seconds since 1.1.1970
 		lastReward = System.DateTime.Now.Subtract (new System.DateTime (1970, 1, 1)).TotalSeconds;
-		PlayerPrefs.SetFloat ("lastReward", (float)lastReward);
+		PlayerPrefs.SetString ("lastReward", lastReward.ToString (System.Globalization.CultureInfo.InvariantCulture));
 		rewardCounter += 1;
 		// The wait between gifts grows with each gift collected: counter 1 gives 300 s, counter 4
 		// gives 1200 s, and counter 12 gives 3600 s. Past 12 the last stored wait stays in use.

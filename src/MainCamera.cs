@@ -11,6 +11,7 @@ public class MainCamera : MonoBehaviour {
 	public bool reset;
 	public Camera cam;
 	private bool firstTransition = true;
+	private bool tapped;
 
 	// Use this for initialization
 	void Start () 
@@ -36,7 +37,9 @@ public class MainCamera : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-
+		// Taps are read every frame and handled at the next physics step, once each.
+		if (Input.GetMouseButtonDown(0))
+			tapped = true;
 
 	}
 	void FixedUpdate()
@@ -104,8 +107,9 @@ public class MainCamera : MonoBehaviour {
 			}
 		}
 
-		if (Input.GetMouseButtonDown(0))
+		if (tapped)
 		{
+			tapped = false;
 			if (transform.position.y > defaultPosition.y && reset == false)
 			{
 				transform.GetChild(0).tag = "Obstacle";

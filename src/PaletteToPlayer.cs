@@ -93,7 +93,7 @@ public class PaletteToPlayer : MonoBehaviour {
 				transform.localScale = thisSize;
 				// Within 0.01 of the player's x scale the start screen is destroyed; this runs
 				// every frame from then on.
-				if (primeSize.x - 0.01f < thisSize.x) {
+				if (Mathf.Abs (thisSize.x - primeSize.x) < 0.01f) {
 					Destroy (gameState.currentStartScreen);
 				}
 			}

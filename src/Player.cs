@@ -229,7 +229,7 @@ public class Player : MonoBehaviour {
 		RaycastHit2D[] rayThree = Physics2D.RaycastAll (new Vector2 (transform.position.x, transform.position.y + 0.5f), new Vector2 (side, 0), 1);
 
 		// At least two hits are needed, since the player's own collider counts as one.
-		if (rayOne.Length >= 2) {
+		if (rayOne.Length >= 2 || rayTwo.Length >= 2 || rayThree.Length >= 2) {
 			hit = true;
 		}
 

@@ -84,7 +84,10 @@ public class PresentationTests : GameTest {
 
 		Run ("frames 1");
 		Assert.True (palette.localScale.x < 2 && palette.localScale.x > Player.transform.localScale.x);
+		Assert.True (startScreen != null);
+		for (int i = 0; i < 120 && startScreen; i++) Run ("frames 1");
 		Assert.True (startScreen == null);
+		Assert.Equal (Player.transform.localScale.x, palette.localScale.x, 0.01f);
 	}
 
 	[Fact]
@@ -97,7 +100,10 @@ public class PresentationTests : GameTest {
 		Run ("move 0 8", "frames 1");
 		Assert.Equal (12f, camera.transform.position.y);
 
-		Run ("tap", "frames 1", "tap", "frames 1", "tap", "frames 1", "tap");
+		Time.fixedDeltaTime = 0.05f;	// frames outpace the physics steps: the tap's frame has none
+		Run ("tap", "frames 3");
+		Assert.Equal (camera.defaultFloor.y - 2, floor.localPosition.y);
+		Run ("tap", "frames 3");
 		Assert.Equal (camera.defaultFloor.y - 2, floor.localPosition.y);
 		Assert.Equal ("Obstacle", floor.tag);
 

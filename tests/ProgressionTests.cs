@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -86,13 +87,13 @@ public class ProgressionTests : GameTest {
 	public void TheGiftWaitStopsGrowingAfterTwelveAndADayWithoutAGiftResetsTheCount () {
 		PlayerPrefs.SetInt ("rewardCounter", 12);
 		PlayerPrefs.SetFloat ("defaultRewardTime", 3600);
-		PlayerPrefs.SetFloat ("lastReward", (float)(Now - 4000));
+		PlayerPrefs.SetString ("lastReward", (Now - 4000).ToString (CultureInfo.InvariantCulture));
 		Launch ();
 		State.GiveGift (Vector3.zero);
 		Assert.Equal (13, State.rewardCounter);
 		Assert.Equal (3600f, State.defaultRewardTime);
 
-		PlayerPrefs.SetFloat ("lastReward", (float)(Now - 90000));
+		PlayerPrefs.SetString ("lastReward", (Now - 90000).ToString (CultureInfo.InvariantCulture));
 		Launch ();
 		Assert.Equal (0, PlayerPrefs.GetInt ("rewardCounter"));
 	}

@@ -215,8 +215,12 @@ namespace UnityEngine {
 		public static float GetFloat (string key, float defaultValue = 0) {
 			return values.TryGetValue (key, out string v) && float.TryParse (v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
 		}
+		public static string GetString (string key, string defaultValue = "") {
+			return values.TryGetValue (key, out string v) ? v : defaultValue;
+		}
 		public static void SetInt (string key, int value) { Set (key, value.ToString (CultureInfo.InvariantCulture)); }
 		public static void SetFloat (string key, float value) { Set (key, value.ToString ("R", CultureInfo.InvariantCulture)); }
+		public static void SetString (string key, string value) { Set (key, value); }
 
 		static void Set (string key, string value) {
 			if (values.TryGetValue (key, out string old) && old == value) return;
