@@ -34,7 +34,7 @@ public class ColorPicker : MonoBehaviour {
 
 		//First theme is always purchased
 		unlockedThemes.Add(true);
-		// Twelve flags for twelve palettes; ReadunlockedThemes only reads as many keys as this
+		// Twelve flags for twelve palettes; ReadUnlockedThemes only reads as many keys as this
 		// list holds, so a new palette needs a new flag here.
 		unlockedThemes.Add(false);
 		unlockedThemes.Add(false);
@@ -51,7 +51,7 @@ public class ColorPicker : MonoBehaviour {
 		
         // Must run after the list is filled, since it overwrites entries by index and never adds
         // any.
-        ReadunlockedThemes();
+        ReadUnlockedThemes();
 
 		//Each line adds a new color scheme
         colorSchemes = new List<Color[]>();
@@ -193,7 +193,7 @@ public class ColorPicker : MonoBehaviour {
         }
     }
 
-    void ReadunlockedThemes() {
+    void ReadUnlockedThemes() {
         for (int i = 0; i < unlockedThemes.Count; i++) {
             // A missing key reads as 0, so themes never saved count as locked.
             if (PlayerPrefs.GetInt("unlockedThemes" + i) == 1) {
@@ -209,7 +209,7 @@ public class ColorPicker : MonoBehaviour {
         }
     }
 
-    void WriteunlockedThemes() {
+    void WriteUnlockedThemes() {
         for (int i = 0; i < unlockedThemes.Count; i++) {
             if (unlockedThemes[i]) {
                 PlayerPrefs.SetInt("unlockedThemes"+i, 1);
@@ -227,7 +227,7 @@ public class ColorPicker : MonoBehaviour {
         if (gameState.coins >= price) {
 			unlockedThemes[i] = true;
             gameState.DecreaseCoins(price);
-            WriteunlockedThemes();
+            WriteUnlockedThemes();
             return true;
         }
 
