@@ -114,7 +114,7 @@ public class Player : MonoBehaviour {
 	}
 
 	public void Spawn (){
-		GameObject spawn = Instantiate (spawner) as GameObject;
+		GameObject spawn = Instantiate (spawner);
 		spawn.transform.position = transform.position;
 		gameObject.SetActive (true);
 	}
@@ -154,7 +154,7 @@ public class Player : MonoBehaviour {
 		// same flag, so only one of the two paths fires.
 		if (collidedWith.tag == "Highscore" && !reachedHighscore) {
 
-			GameObject instance = Instantiate (debrisParticle) as GameObject;
+			GameObject instance = Instantiate (debrisParticle);
 			instance.transform.position = transform.position;
 
 			AudioSource.PlayClipAtPoint (unlockSound, transform.position);
@@ -172,11 +172,11 @@ public class Player : MonoBehaviour {
 
 		if (collider.gameObject.tag == "Collectible" || collider.gameObject.tag == "Crystal") {
 			
-			GameObject instance = Instantiate (debrisParticle) as GameObject;
+			GameObject instance = Instantiate (debrisParticle);
 			instance.transform.position = collider.gameObject.transform.position;
 			instance.GetComponent<ParticleSystem> ().startColor = GameObject.Find ("GameState").GetComponent<ColorPicker> ().currentColorScheme [0];
 
-			GameObject plus = Instantiate (plusParticle) as GameObject;
+			GameObject plus = Instantiate (plusParticle);
 			plus.transform.position = collider.gameObject.transform.position;
 			plus.GetComponentInChildren<UnityEngine.UI.Text> ().text = "+"+gameState.coinIncrement;
 
@@ -215,7 +215,7 @@ public class Player : MonoBehaviour {
 		rb.AddForce(new Vector2 (direction * jumpForce, 20.0F), ForceMode2D.Impulse);
 		AudioSource.PlayClipAtPoint (jumpSound, transform.position);
 
-		GameObject instance = Instantiate (jumpParticle) as GameObject;
+		GameObject instance = Instantiate (jumpParticle);
 		instance.transform.position = transform.position;
 
 	}
