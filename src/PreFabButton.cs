@@ -50,7 +50,6 @@ public class PreFabButton : MonoBehaviour {
 
 	public void UnlockRandom(){
 
-		Vector3 renderCoords = new Vector3(gameState.mainCamera.cam.transform.position.x, gameState.mainCamera.cam.transform.position.y-1, 0);
 		gameState.UnlockRandom(new Vector3 (transform.position.x, transform.position.y, 0));
 
 		// Marks the session-end panel's unlock as used and hides the button's parent, so it cannot
