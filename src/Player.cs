@@ -94,8 +94,8 @@ public class Player : MonoBehaviour {
 			rb.gravityScale = 0.2f;
 			// Rays start inside the player's own collider, so fewer than two hits means the wall
 			// behind is gone.
-			RaycastHit2D[] diagonalHit = Physics2D.RaycastAll (transform.position, new Vector2 (-direction, 0), 1);
-			if (diagonalHit.Length < 2) {
+			RaycastHit2D[] wallHits = Physics2D.RaycastAll (transform.position, new Vector2 (-direction, 0), 1);
+			if (wallHits.Length < 2) {
 				stuckToWall = false;
 			}
 		} else {
